@@ -137,6 +137,7 @@ namespace IxvoVex.UI
         public void Refresh()
         {
             UpdateItemList();
+            RebuildGridList();
             UpdateAlignGrid();
             UpdateContentSize();
         }

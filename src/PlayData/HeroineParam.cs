@@ -1,0 +1,12 @@
+/*
+ * The heroines' parameters.
+ */
+namespace IxvoVex.PlayData
+{
+    public enum HeroineParam
+    {
+        Stamina,
+        Charm,
+        Skill,
+    }
+}

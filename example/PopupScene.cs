@@ -105,8 +105,7 @@ namespace IxvoVex.Example
             scene.LikeIcon = Add<Image>("Face", scene.LikeContent.transform);
             scene.LikeRank = Add<Image>("Rank", scene.LikeContent.transform);
             scene.LikeGauge = Add<Slider>("Gauge", scene.LikeContent.transform);
-            LikeLevelGauge likeGauge = Engine.SetFields(scene.LikeGauge.gameObject.AddComponent<LikeLevelGauge>(),
-                ("rectTransform", scene.LikeGauge.transform), ("slider", scene.LikeGauge));
+            LikeLevelGauge likeGauge = Engine.SetFields(scene.LikeGauge.gameObject.AddComponent<LikeLevelGauge>(), ("slider", scene.LikeGauge));
             scene.RankUpParticle = Add("RankUp", heroineLike).gameObject;
             scene.RankUpParticle.SetActive(false);
             Engine.SetFields(heroineLike, ("gui.content", scene.LikeContent), ("gui.icon", scene.LikeIcon), ("gui.rank", scene.LikeRank),

@@ -20,11 +20,11 @@ namespace IxvoVex.Example
             PopupScene scene = PopupScene.Build(90, 480);
 
             HeroineManager.Instance.GainLike(1, 30);
-            Run(0.3f);
+            Run(3);
             Player.Instance.GainGameItem(1, 1500);
-            Run(0.3f);
+            Run(3);
             Player.Instance.GainFoodItem(2, -3);
-            Run(0.9f);
+            Run(9);
 
             Console.WriteLine("Item popups:");
             for (int i = 0; i < PopupScene.RowCount; i++)
@@ -39,9 +39,10 @@ namespace IxvoVex.Example
             Console.WriteLine($"Sounds: {string.Join(", ", sounds)}");
         }
 
-        private static void Run(float seconds)
+        /// <summary>Runs frames of 0.1 s.</summary>
+        private static void Run(int frames)
         {
-            for (float t = 0; t < seconds - 0.001f; t += 0.1f)
+            for (int i = 0; i < frames; i++)
             {
                 Engine.Step(0.1f);
             }

@@ -11,7 +11,6 @@ namespace IxvoVex.UI
 {
     public class LikeLevelGauge : MonoBehaviour
     {
-        [SerializeField] private RectTransform rectTransform;
         [SerializeField] private Slider slider;
         [SerializeField] private float fillTime = 0.5f;
 
@@ -36,7 +35,7 @@ namespace IxvoVex.UI
 
         public void Clear()
         {
-            LeanTween.cancel(rectTransform);
+            LeanTween.cancel((RectTransform)transform);
             slider.value = 0;
         }
     }

@@ -47,8 +47,12 @@ namespace UnityEngine
         /// <summary>Drops every object, wait and tween without messages, as a new process would.</summary>
         public static void NewScene()
         {
-            Objects.ForEach(go => go.Components.ForEach(c => c.destroyed = true));
-            Objects.ForEach(go => go.destroyed = true);
+            foreach (GameObject go in Objects)
+            {
+                go.destroyed = true;
+                go.Components.ForEach(component => component.destroyed = true);
+            }
+
             Objects.Clear();
             Waits.Clear();
             LeanTween.Tweens.Clear();
@@ -94,7 +98,7 @@ namespace UnityEngine
         {
             foreach (Behaviour behaviour in root.Components.OfType<Behaviour>().ToArray())
             {
-                if (!behaviour.awoken && root.activeInHierarchy && behaviour is MonoBehaviour)
+                if (!behaviour.awoken && root.activeInHierarchy)
                 {
                     behaviour.awoken = true;
                     Send(behaviour, "Awake");
@@ -130,6 +134,7 @@ namespace UnityEngine
             {
                 behaviour.destroyed = true;
                 Sync(behaviour.gameObject);
+                behaviour.gameObject.Components.Remove(behaviour);
                 if (behaviour.awoken) { Send(behaviour, "OnDestroy"); }
                 (behaviour as MonoBehaviour)?.destroyCancellation.Cancel();
             }

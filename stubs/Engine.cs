@@ -30,17 +30,17 @@ namespace UnityEngine
             }
 
             LeanTween.Advance(deltaTime);
-            foreach (MonoBehaviour behaviour in Objects.ToArray().SelectMany(go => go.Components.OfType<MonoBehaviour>().ToArray()))
-            {
-                if (behaviour.live) { Send(behaviour, "Update"); }
-            }
+            SendToLive("Update");
         }
 
-        public static void Quit()
+        public static void Quit() => SendToLive("OnApplicationQuit");
+
+        /// <summary>Sends the message to every enabled behaviour active in the hierarchy.</summary>
+        private static void SendToLive(string message)
         {
             foreach (MonoBehaviour behaviour in Objects.ToArray().SelectMany(go => go.Components.OfType<MonoBehaviour>().ToArray()))
             {
-                if (behaviour.live) { Send(behaviour, "OnApplicationQuit"); }
+                if (behaviour.live) { Send(behaviour, message); }
             }
         }
 

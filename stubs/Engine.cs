@@ -17,6 +17,9 @@ namespace UnityEngine
 
         internal static readonly List<GameObject> Objects = new();
 
+        /// <summary>Each type's message methods, looked up once, since Update is sent every frame.</summary>
+        private static readonly Dictionary<(Type, string), MethodInfo> Messages = new();
+
         /// <summary>Each wait runs once a frame and is dropped once it returns true.</summary>
         internal static readonly List<Func<bool>> Waits = new();
 
@@ -86,7 +89,12 @@ namespace UnityEngine
 
         internal static void Send(object target, string message)
         {
-            MethodInfo method = Hierarchy(target.GetType()).Select(t => t.GetMethod(message, Members, Type.EmptyTypes)).FirstOrDefault(m => m != null);
+            (Type, string) key = (target.GetType(), message);
+            if (!Messages.TryGetValue(key, out MethodInfo method))
+            {
+                Messages[key] = method = Hierarchy(key.Item1).Select(t => t.GetMethod(message, Members, Type.EmptyTypes)).FirstOrDefault(m => m != null);
+            }
+
             method?.Invoke(target, BindingFlags.DoNotWrapExceptions, null, null, null);
         }
 

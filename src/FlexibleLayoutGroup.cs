@@ -134,6 +134,16 @@ namespace IxvoVex.UI
                     UpdateItem(itemList[i], initX, ref x, ref col);
                 }
             }
+
+            // Rows run downward from the anchor, so middle and bottom alignment lift them by half or
+            // all of the padding and the rows after the first, which centres the block of rows in
+            // the padded area or sets it on the bottom padding.
+            int rowsAfterFirst = x == initX ? col - 1 : col;
+            foreach (RectTransform item in itemList)
+            {
+                if (!item.gameObject.activeSelf) { continue; }
+                item.anchoredPosition += new Vector2(0, (1 - PivotY) * (padding.top + padding.bottom + rowsAfterFirst * (item.rect.height + spacing.y)));
+            }
         }
 
         private void UpdateItem(RectTransform item, float initX, ref float x, ref int col)

@@ -45,7 +45,7 @@ namespace IxvoVex.UI
                     // Centres the block of columns; with a width of 500, no padding and a
                     // MaxRowWidth of 460, x is 20, and in reverse mode the value is negated
                     // because x runs leftward from a right anchor.
-                    float x = (rectTransform.rect.width - PaddingRight - MaxRowWidth) * 0.5f + PaddingLeft;
+                    float x = (rectTransform.rect.width - PaddingSide - MaxRowWidth) * 0.5f + PaddingLeft;
                     if (!isReverse)
                     {
                         return x;
@@ -169,9 +169,10 @@ namespace IxvoVex.UI
             // The number of active children selects the first slots, the most negative y among
             // them gives the top of the last row, and one cell height is added; with top padding
             // 40, cells 100 tall, row spacing 40 and five children in rows of four, the lowest y
-            // is -180 and the height is 280. With no active children the range is empty and Min
-            // throws.
-            float height = Math.Abs(gridList.GetRange(0, itemList.Count(x => x.gameObject.activeSelf)).Min(x => x.y)) + cellSize.y;
+            // is -180 and the height is 280. With no active children no row is in use and the
+            // height is 0.
+            int count = itemList.Count(x => x.gameObject.activeSelf);
+            float height = count == 0 ? 0 : Math.Abs(gridList.GetRange(0, count).Min(x => x.y)) + cellSize.y;
 
             rectTransform.sizeDelta = new Vector2(rectTransform.sizeDelta.x, height);
         }

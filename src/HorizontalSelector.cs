@@ -59,6 +59,9 @@ namespace IxvoVex.UI
             this.itemList = itemList;
             // The index is stored here without the range check that the other setters apply.
             this.index = index;
+            // Clear hides the shift buttons, so Setup shows them again.
+            this.shiftLeftButton.gameObject.SetActive(true);
+            this.shiftRightButton.gameObject.SetActive(true);
             Refresh();
         }
 

@@ -1,5 +1,5 @@
 /*
- * Shows a sprite chosen by key from an atlas after waiting until the atlas reference is non-null,
+ * Shows a sprite chosen by key from an atlas after waiting until getSpriteAtlas returns one,
  * and clears the image if the token is cancelled instead.
  */
 using UnityEngine;
@@ -13,12 +13,14 @@ namespace IxvoVex.UI
     {
         [SerializeField] private UnityEngine.UI.Image image;
 
-        public async UniTask DrawAsync(SpriteAtlas spriteAtlas, string key, System.Threading.CancellationToken token)
+        public async UniTask DrawAsync(System.Func<SpriteAtlas> getSpriteAtlas, string key, System.Threading.CancellationToken token)
         {
             try
             {
-                await UniTask.WaitWhile(() => spriteAtlas == null, PlayerLoopTiming.Update, token);
-                Sprite sprite = spriteAtlas.GetSprite(key);
+                await UniTask.WaitWhile(() => getSpriteAtlas() == null, PlayerLoopTiming.Update, token);
+                Sprite sprite = getSpriteAtlas().GetSprite(key);
+                // Each lookup returns a new copy, so the one shown before is destroyed.
+                Object.Destroy(image.sprite);
                 image.sprite = sprite;
                 // The sprite becomes a bool through Unity's implicit object conversion, so a key
                 // the atlas does not contain hides the image.

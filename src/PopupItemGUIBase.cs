@@ -15,7 +15,7 @@ namespace IxvoVex.UI
 
         public virtual void Setup(int itemId, int value = 0)
         {
-            imageDrawer.DrawAsync(spriteAtlas, itemId.ToString(), this.GetCancellationTokenOnDestroy()).Forget();
+            imageDrawer.DrawAsync(() => spriteAtlas, itemId.ToString(), this.GetCancellationTokenOnDestroy()).Forget();
         }
     }
 }

@@ -28,6 +28,12 @@ namespace IxvoVex.UI
         
         public void SetData(SelectableGUIData data)
         {
+            // Data that this slot showed before stops redrawing it.
+            if (this.data != null)
+            {
+                this.data.NotifySelected -= OnSelected;
+                this.data.NotifyInteractableChanged -= OnInteractableChanged;
+            }
             this.data = data;
             // Unsubscribing first means a repeated SetData call with the same data adds no
             // duplicate handler.

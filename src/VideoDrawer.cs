@@ -1,8 +1,9 @@
 /*
  * Loads a video clip through Addressables from videoFolderPath/key.mp4, points a VideoPlayer at a
  * new render texture the size of rectTransform, and shows that texture in a RawImage. Cancelling
- * the load releases the handle and leaves the view unchanged. Clear destroys the textures, drops
- * the clip and hides the RawImage.
+ * the load releases the handle and leaves the view unchanged. A drawn clip's handle and texture
+ * are held until the next draw or Clear, which destroys the textures, drops the clip, releases its
+ * handle and hides the RawImage.
  */
 using UnityEngine;
 using Cysharp.Threading.Tasks;
@@ -21,6 +22,7 @@ namespace IxvoVex.UI
         [SerializeField] private VideoPlayer videoPlayer;
         [SerializeField] private RawImage rawImage;
         [SerializeField] private string videoFolderPath;
+        private AsyncOperationHandle<VideoClip> clipHandle;
         
         public async UniTask DrawAsync(string key, System.Threading.CancellationToken token)
         {
@@ -32,7 +34,9 @@ namespace IxvoVex.UI
             {
                 await handle.WithCancellation(token);
                 videoPlayer.clip = handle.Result;
-                handle.Release();
+                // A clip drawn before without Clear lets go of its handle here.
+                if (clipHandle.IsValid()) { clipHandle.Release(); }
+                clipHandle = handle;
 
                 const RenderTextureFormat renderTextureFormat = RenderTextureFormat.ARGB32;
                 // The size is cut to whole pixels from sizeDelta, which equals the rect's actual
@@ -42,6 +46,7 @@ namespace IxvoVex.UI
                 // The third argument asks for a 16-bit depth buffer.
                 RenderTexture renderTexture = new RenderTexture(width, height, 16, renderTextureFormat);
                 
+                Object.Destroy(videoPlayer.targetTexture);
                 videoPlayer.targetTexture = renderTexture;
                 rawImage.texture = renderTexture;
                 renderTexture.Release();
@@ -57,6 +62,7 @@ namespace IxvoVex.UI
         {
             Object.Destroy(videoPlayer.targetTexture);
             videoPlayer.clip = null;
+            if (clipHandle.IsValid()) { clipHandle.Release(); }
             
             Object.Destroy(rawImage.texture);
             rawImage.texture = null;

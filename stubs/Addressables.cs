@@ -1,22 +1,38 @@
 /*
  * Stand-in for Addressables (UnityEngine.AddressableAssets, ResourceManagement): assets registered
  * under a key (stand-in only) load through a handle that completes on the next frame of the
- * stand-in engine; an unknown key ends the handle failed.
+ * stand-in engine; an unknown key ends the handle failed. As in Unity, an asset is unloaded (reads
+ * as destroyed) once every handle that loaded it is released, and loaded again by the next load.
  */
 using System.Collections.Generic;
 using Cysharp.Threading.Tasks;
 
 namespace UnityEngine.ResourceManagement.AsyncOperations
 {
-    public class AsyncOperationHandle<T>
+    /// <summary>A struct over its load, as Unity's is; the default handle is not valid.</summary>
+    public struct AsyncOperationHandle<T>
     {
-        public T Result { get; internal set; }
-        public bool IsDone { get; internal set; }
-        public System.Exception Error { get; internal set; }
+        internal class Operation
+        {
+            public object key;
+            public T result;
+            public bool isDone;
+            public bool released;
+            public System.Exception error;
+        }
 
-        /// <summary>Unity drops its reference count here; a stand-in handle holds nothing.</summary>
+        internal Operation operation;
+
+        public T Result => operation.result;
+        public bool IsDone => operation.isDone;
+        public System.Exception Error => operation.error;
+
+        public bool IsValid() => operation is { released: false };
+
         public void Release()
         {
+            operation.released = true;
+            AddressableAssets.Addressables.Drop(operation.key);
         }
     }
 }
@@ -32,17 +48,30 @@ namespace UnityEngine.AddressableAssets
         /// <summary>Stand-in only: makes an asset loadable under the key.</summary>
         public static void Register(object key, object asset) => assets[key] = asset;
 
+        private static readonly Dictionary<object, int> holds = new();
+
         public static AsyncOperationHandle<T> LoadAssetAsync<T>(object key)
         {
-            AsyncOperationHandle<T> handle = new();
+            AsyncOperationHandle<T>.Operation operation = new() { key = key };
+            holds[key] = holds.GetValueOrDefault(key) + 1;
             UniTask.Wait(() =>
             {
-                handle.IsDone = true;
-                if (assets.TryGetValue(key, out object asset) && asset is T result) { handle.Result = result; }
-                else { handle.Error = new KeyNotFoundException($"No asset of type {typeof(T).Name} under key '{key}'"); }
+                operation.isDone = true;
+                if (assets.TryGetValue(key, out object asset) && asset is T result)
+                {
+                    operation.result = result;
+                    if (asset is Object loaded) { loaded.destroyed = false; }
+                }
+                else { operation.error = new KeyNotFoundException($"No asset of type {typeof(T).Name} under key '{key}'"); }
                 return true;
             }, default);
-            return handle;
+            return new AsyncOperationHandle<T> { operation = operation };
+        }
+
+        internal static void Drop(object key)
+        {
+            holds[key]--;
+            if (holds[key] == 0 && assets.TryGetValue(key, out object asset) && asset is Object loaded) { loaded.destroyed = true; }
         }
     }
 }

@@ -185,6 +185,8 @@ namespace UnityEngine
         }
 
         public static Vector2 zero => default;
+
+        public static Vector2 operator +(Vector2 a, Vector2 b) => new(a.x + b.x, a.y + b.y);
     }
 
     public struct Color

@@ -69,6 +69,10 @@ namespace IxvoVex.Tests
 
             Tap(right);
             Assert.Single(taps);
+
+            selector.Clear();
+            selector.Setup(new List<string> { "d", "e" });
+            Assert.Equal(("d", true, true), (label.text, left.gameObject.activeSelf, right.gameObject.activeSelf));
         }
 
         [Fact]

@@ -24,24 +24,27 @@ namespace IxvoVex.Tests
             SpriteAtlas atlas = new();
             atlas.Add(new Sprite { name = "7" });
 
-            drawer.DrawAsync(atlas, "7", CancellationToken.None).Forget();
+            SpriteAtlas loading = null;
+            drawer.DrawAsync(() => loading, "7", CancellationToken.None).Forget();
+            Run(3);
+            Assert.Null(image.sprite);
+            loading = atlas;
             Run(1);
             Sprite sprite = image.sprite;
             Assert.Equal(("7", true), (sprite.name, image.gameObject.activeSelf));
 
-            drawer.DrawAsync(atlas, "8", CancellationToken.None).Forget();
-            Run(1);
-            Assert.False(image.gameObject.activeSelf);
-
-            image.gameObject.SetActive(true);
-            image.sprite = sprite;
             CancellationTokenSource cancel = new();
-            drawer.DrawAsync(null, "7", cancel.Token).Forget();
+            drawer.DrawAsync(() => null, "7", cancel.Token).Forget();
             Run(3);
             Assert.True(image.gameObject.activeSelf);
             cancel.Cancel();
             Run(1);
             Assert.Equal((false, null, false), (image.gameObject.activeSelf, image.sprite, (bool)sprite));
+
+            image.gameObject.SetActive(true);
+            drawer.DrawAsync(() => atlas, "8", CancellationToken.None).Forget();
+            Run(1);
+            Assert.False(image.gameObject.activeSelf);
         }
 
         [Fact]
@@ -65,9 +68,11 @@ namespace IxvoVex.Tests
             Run(1);
             RenderTexture texture = (RenderTexture)rawImage.texture;
             Assert.Equal((clip, texture, 320, 180, true), (player.clip, player.targetTexture, texture.width, texture.height, rawImage.gameObject.activeSelf));
+            Assert.True(player.clip);
 
             drawer.Clear();
             Assert.Equal((false, null, null, false), ((bool)texture, player.clip, rawImage.texture, rawImage.gameObject.activeSelf));
+            Assert.False(clip);
         }
     }
 }

@@ -50,6 +50,10 @@ namespace IxvoVex.Tests
             group.Refresh();
             Assert.Equal((0f, -120f, 1f), (items[2].anchoredPosition.x, items[1].anchoredPosition.x, items[1].pivot.x));
             Assert.Equal((0f, -40f), (items[0].anchoredPosition.x, items[0].anchoredPosition.y));
+
+            Engine.SetFields(group, ("verticalAlignment", 2));
+            group.Refresh();
+            Assert.Equal((40f, 0f, 0f), (items[2].anchoredPosition.y, items[0].anchoredPosition.y, items[0].anchorMin.y));
         }
 
         [Fact]
@@ -71,6 +75,10 @@ namespace IxvoVex.Tests
             Assert.Equal((140f, 380f), (cells[2].anchoredPosition.x, cells[4].anchoredPosition.x));
             Assert.Equal((20f, -180f), (cells[5].anchoredPosition.x, cells[5].anchoredPosition.y));
             Assert.Equal(280, ((RectTransform)grid.transform).sizeDelta.y);
+
+            cells.ForEach(cell => cell.gameObject.SetActive(false));
+            grid.Refresh();
+            Assert.Equal(0, ((RectTransform)grid.transform).sizeDelta.y);
         }
 
         [Fact]

@@ -45,10 +45,11 @@ namespace UnityEngine.AddressableAssets
     {
         private static readonly Dictionary<object, object> assets = new();
 
+        /// <summary>How many unreleased handles hold each key's asset.</summary>
+        private static readonly Dictionary<object, int> holds = new();
+
         /// <summary>Stand-in only: makes an asset loadable under the key.</summary>
         public static void Register(object key, object asset) => assets[key] = asset;
-
-        private static readonly Dictionary<object, int> holds = new();
 
         public static AsyncOperationHandle<T> LoadAssetAsync<T>(object key)
         {

@@ -63,13 +63,12 @@ namespace IxvoVex.UI
         }
 
         /// <summary>
-        /// The row index is named col; each row sits one item height plus spacing.y below the
-        /// previous one, after padding.top, so height 40, spacing 10 and padding 5 put row 2 at y =
-        /// -105.
+        /// Each row sits one item height plus spacing.y below the previous one, after padding.top,
+        /// so height 40, spacing 10 and padding 5 put row 2 at y = -105.
         /// </summary>
-        private float AnchoredY(float height, int col)
+        private float AnchoredY(float height, int row)
         {
-            return -((height + spacing.y) * col + padding.top);
+            return -((height + spacing.y) * row + padding.top);
         }
 
         private float NextX(float x, float width)
@@ -115,14 +114,14 @@ namespace IxvoVex.UI
         {
             float initX = IsAlignRight ? padding.right : padding.left;
             float x = initX;
-            int col = 0;
+            int row = 0;
 
             // アラインが右かつ非リバースレイアウトにおいては、リストを逆順にて参照する
             if (!IsAlignRight || (IsAlignRight && reverseAlignment))
             {
                 foreach (RectTransform item in itemList)
                 {
-                    UpdateItem(item, initX, ref x, ref col);
+                    UpdateItem(item, initX, ref x, ref row);
                 }
             }
             else
@@ -131,14 +130,14 @@ namespace IxvoVex.UI
                 // edge, so a single row still reads in list order from left to right.
                 for (int i = itemList.Count - 1; i >= 0; i--)
                 {
-                    UpdateItem(itemList[i], initX, ref x, ref col);
+                    UpdateItem(itemList[i], initX, ref x, ref row);
                 }
             }
 
             // Rows run downward from the anchor, so middle and bottom alignment lift them by half or
             // all of the padding and the rows after the first, which centres the block of rows in
             // the padded area or sets it on the bottom padding.
-            int rowsAfterFirst = x == initX ? col - 1 : col;
+            int rowsAfterFirst = x == initX ? row - 1 : row;
             foreach (RectTransform item in itemList)
             {
                 if (!item.gameObject.activeSelf) { continue; }
@@ -146,12 +145,12 @@ namespace IxvoVex.UI
             }
         }
 
-        private void UpdateItem(RectTransform item, float initX, ref float x, ref int col)
+        private void UpdateItem(RectTransform item, float initX, ref float x, ref int row)
         {
             // Inactive children take no place and do not advance x.
             if (!item.gameObject.activeSelf) { return; }
 
-            float y = AnchoredY(item.rect.height, col);
+            float y = AnchoredY(item.rect.height, row);
             Vector2 vec = new Vector2(x, y);
             SetPosition(item, vec);
 
@@ -161,7 +160,7 @@ namespace IxvoVex.UI
             if (IsLastOfRow(x, width))
             {
                 x = initX;
-                col++;
+                row++;
             }
         }
         

@@ -92,27 +92,27 @@ namespace IxvoVex.UI
 
             float initX = GetStartX;
             float x = initX;
-            int col = 0;
+            int row = 0;
             // Slots are computed for maxGridCount cells however many children exist; each slot
             // stores its anchored position for one cell.
             for (int i = 0; i < maxGridCount; i++)
             {
                 gridList.Add(new());
-                gridList[i] = new Vector2(x, AnchoredY(cellSize.y, col));
+                gridList[i] = new Vector2(x, AnchoredY(cellSize.y, row));
 
                 float width = cellSize.x;
                 x = NextX(x, width);
                 if (IsLastOfRow(x, width))
                 {
                     x = initX;
-                    col++;
+                    row++;
                 }
             }
         }
 
-        private float AnchoredY(float height, int col)
+        private float AnchoredY(float height, int row)
         {
-            return -((height + spacing.y) * col + PaddingTop);
+            return -((height + spacing.y) * row + PaddingTop);
         }
 
         private float NextX(float x, float width)

@@ -97,8 +97,7 @@ namespace IxvoVex.UI
             // stores its anchored position for one cell.
             for (int i = 0; i < maxGridCount; i++)
             {
-                gridList.Add(new());
-                gridList[i] = new Vector2(x, AnchoredY(cellSize.y, row));
+                gridList.Add(new Vector2(x, AnchoredY(cellSize.y, row)));
 
                 float width = cellSize.x;
                 x = NextX(x, width);

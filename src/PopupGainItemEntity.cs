@@ -122,8 +122,8 @@ namespace IxvoVex.UI
                 return string.Empty;
             }
 
-            var diff = value <= 0;
-            var color = diff ? $"<color=#{ColorUtility.ToHtmlStringRGB(ColorDefine.Down)}>" : string.Empty;
+            var isLoss = value <= 0;
+            var color = isLoss ? $"<color=#{ColorUtility.ToHtmlStringRGB(ColorDefine.Down)}>" : string.Empty;
             // Losses get a colour tag from ColorDefine.Down and gains of 2 or more get an x
             // prefix, with thousands separators: 1500 gives x1,500, and -3 gives the tag followed
             // by -3.

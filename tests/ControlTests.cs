@@ -1,6 +1,6 @@
 /*
- * Jobs J8 to J11: the selector, the slider item and the slot groups, driven by their public calls
- * and by taps on their ButtonBase, as a player's taps reach them.
+ * The selector, the slider item and the slot groups, driven by their public calls and by taps on
+ * their ButtonBase, as a player's taps reach them.
  */
 using System;
 using System.Collections.Generic;

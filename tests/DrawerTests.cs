@@ -1,5 +1,5 @@
 /*
- * Jobs J12 and J13: the image and video drawers, with the stand-in sprite atlas and Addressables.
+ * The image and video drawers, with the stand-in sprite atlas and Addressables.
  */
 using System.Threading;
 using Cysharp.Threading.Tasks;

@@ -1,6 +1,5 @@
 /*
- * Jobs J1 to J7: the layout groups and the fitters, run from Refresh, Setup, or the engine's
- * OnEnable and Update.
+ * The layout groups and the fitters, run from Refresh, Setup, or the engine's OnEnable and Update.
  */
 using System.Collections.Generic;
 using IxvoVex.Example;

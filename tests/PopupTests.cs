@@ -1,6 +1,6 @@
 /*
- * Jobs J15 to J18: the popups, started by PopupManager.Awake in the example's scene and driven by
- * the game's managers.
+ * The popups, started by PopupManager.Awake in the example's scene and driven by the game's
+ * managers.
  */
 using System;
 using System.Collections.Generic;
